@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using VallezaFramework;
+using DltFramework;
 using LitJson;
 using Microsoft.MixedReality.Toolkit.UI;
 using TMPro;
@@ -165,7 +165,7 @@ public class EnvMoveSceneComponent: SceneComponent
     /// other enum value throws.
     /// </summary>
     [AddListenerEvent]
-    private void SetEnvMoveData()
+    public void SetEnvMoveData()
     {
         switch (ListenerFrameComponent.Instance.modelSelect.GetOperationModel())
         {
@@ -232,7 +232,7 @@ public class EnvMoveSceneComponent: SceneComponent
     /// unknown mode throws. SetEnvMoveData reads back only the InKind file.
     /// </summary>
     [AddListenerEvent]
-    private void SaveEnvMoveData()
+    public void SaveEnvMoveData()
     {
         switch (ListenerFrameComponent.Instance.modelSelect.GetOperationModel())
         {
@@ -271,7 +271,7 @@ public class EnvMoveSceneComponent: SceneComponent
     /// the offset form, even in Offline mode.
     /// </summary>
     [AddListenerEvent]
-    private void SetScanQrCodePos(Vector3 pos)
+    public void SetScanQrCodePos(Vector3 pos)
     {
         scaneQrCodePos = pos;
         ChangeEnvPos(true);

@@ -1492,6 +1492,7 @@ public class NormalRun : DltFramework.BaseWindow
                 // calls ChangeAllBoolState after the next prompt. This keeps one step from scoring
                 // twice.
                 isExam = false;
+                GetFinallyScore();
                 StepNum++;
                 ListenerFrameComponent.Instance.normalRunSceneComponent.NextStep();
             }
@@ -1525,6 +1526,7 @@ public class NormalRun : DltFramework.BaseWindow
             // Stopping the invoke here keeps the end-of-exam panel from being shown again on later
             // ticks.
             CancelInvoke("UpdateTimer");
+            GetFinallyScoreForTime();
             ListenerFrameComponent.Instance.normalRunSceneComponent.ShowTextContent("考试已结束！", Color.red);
             _dialog.SetActive(false);
             _endProcess.SetActive(true);
@@ -2649,7 +2651,7 @@ public class NormalRun : DltFramework.BaseWindow
     }
 
     [AddListenerEvent]
-    private void Show_23()
+    public void Show_23()
     {
 
         DisPlayObj(false, _dialog);

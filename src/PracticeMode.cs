@@ -1,6 +1,6 @@
 using System;
 using Cysharp.Threading.Tasks;
-using VallezaFramework;
+using DltFramework;
 using Microsoft.MixedReality.Toolkit.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -148,7 +148,7 @@ public class PracticeMode : BaseWindow
     private void OnReturnClick()
     {
         HideThisView();
-        ShowView(typeof(ModeSelection));
+        ShowView(typeof(ModelSelect));
     }
 
 

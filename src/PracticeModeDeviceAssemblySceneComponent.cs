@@ -1,4 +1,4 @@
-using VallezaFramework;
+using DltFramework;
 using Microsoft.MixedReality.Toolkit.UI;
 using Microsoft.MixedReality.Toolkit.UI.BoundsControl;
 using Microsoft.MixedReality.Toolkit.Utilities;
@@ -179,7 +179,7 @@ public class PracticeModeDeviceAssemblySceneComponent : SceneComponent
     /// 组装初始化，分散器械
     /// </summary>
     [AddListenerEvent]
-    private async void DeviceAssemblyInit()
+    public async void DeviceAssemblyInit()
     {
         foreach (var assemblyEntity in deviceEntityNameList)
         {
@@ -216,7 +216,7 @@ public class PracticeModeDeviceAssemblySceneComponent : SceneComponent
     /// </summary>
     /// <param name="index"></param>
     [AddListenerEvent]
-    private void SetDeviceAssembly(int index)
+    public void SetDeviceAssembly(int index)
     {
         // SetDeviceAssembly is called with count after the last part is placed; this check is what
         // ends the sequence, and it leaves the last entity as the current one.
@@ -235,7 +235,7 @@ public class PracticeModeDeviceAssemblySceneComponent : SceneComponent
     /// 结束组装
     /// </summary>
     [AddListenerEvent]
-    private void EndSetDeviceAssembly()
+    public void EndSetDeviceAssembly()
     {
         // The current entity's listeners are removed before it is cleared, so a later release or
         // focus cannot act on a part that is no longer armed.
