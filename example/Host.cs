@@ -19,7 +19,21 @@ public class Host
         var words = line.Trim().Split(' ', 2);
         if (words[0] == "" || words[0].StartsWith("#")) return true;
         string rest = words.Length > 1 ? words[1] : "";
-        switch (words[0])
+        try
+        {
+            Run(words[0], rest);
+        }
+        catch (ArgumentException e)
+        {
+            Console.WriteLine("(" + e.Message + ")");
+        }
+        EngineLoop.RunFrame(0.02f);
+        return !EngineLoop.quitRequested;
+    }
+
+    void Run(string command, string rest)
+    {
+        switch (command)
         {
             case "wait":
                 EngineLoop.Run(Number(rest));
@@ -50,11 +64,8 @@ public class Host
                 Console.WriteLine(Look(rest));
                 break;
             default:
-                Console.WriteLine("unknown command: " + line);
-                break;
+                throw new ArgumentException("unknown command: " + command);
         }
-        EngineLoop.RunFrame(0.02f);
-        return !EngineLoop.quitRequested;
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -129,8 +140,13 @@ public class Host
         var target = Find(path, false);
         string text = target.GetComponent<Text>()?.text ?? target.GetComponent<TMP_Text>()?.text;
         var t = target.transform;
-        return string.Format(CultureInfo.InvariantCulture, "{0}: {1}{2} pos {3} rot {4} scale {5}", path,
+        string look = string.Format(CultureInfo.InvariantCulture, "{0}: {1}{2} pos {3} rot {4} scale {5}", path,
             target.activeInHierarchy ? "active" : "inactive", text == null ? "" : " \"" + text + "\"",
             t.position, t.eulerAngles, t.localScale);
+        // Below an object without text of its own, the texts that show, as a bubble list's.
+        if (text == null)
+            foreach (var shown in target.GetComponentsInChildren<Text>().Where(x => x.text != ""))
+                look += "\n  " + shown.transform.parent.name + "/" + shown.name + ": \"" + shown.text + "\"";
+        return look;
     }
 }
