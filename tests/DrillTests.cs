@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using DltFramework;
@@ -8,32 +7,20 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The start, the practice drill, the exam drill and the exit, through the program's start.</summary>
-public class DrillTests : IDisposable
+public class DrillTests : SceneTest
 {
     const string Run = "Canvas/Windows/NormalRun/";
     readonly CloudPlatformServer platform = new CloudPlatformServer();
-    readonly Host host = new Host();
 
-    public DrillTests()
+    protected override string PlatformUrl => platform.Url;
+
+    public override void Dispose()
     {
-        DrillScene.Build(Path.Combine(Path.GetTempPath(), "drill-test-" + Guid.NewGuid()), platform.Url);
+        platform.Dispose();
+        base.Dispose();
     }
 
-    public void Dispose() => platform.Dispose();
-
-    void Do(params string[] lines)
-    {
-        foreach (string line in lines) host.Execute(line);
-    }
-
-    static GameObject At(string path)
-    {
-        var parts = path.Split('/', 2);
-        var root = GameObject.AllObjects().First(g => g.transform.parent == null && g.name == parts[0]);
-        return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
-    }
-
-    static string Text(string path) => At(path).GetComponent<Text>().text;
+    static new string Text(string path) => At(path).GetComponent<Text>().text;
 
     void Pick(int icon) => Do($"press ControlCanvas/IconManager/{icon}/{icon}Gam", "wait 1");
 
