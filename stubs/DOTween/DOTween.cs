@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, OutSine, OutQuad }
+    public enum Ease { Linear, OutSine, OutQuad }
 
     public enum RotateMode { Fast }
 

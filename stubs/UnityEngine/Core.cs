@@ -31,11 +31,11 @@ namespace UnityEngine
         /// <summary>A copy of the object with its components and children, put under parent.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            GameObject source = original is Component c ? c.gameObject : (GameObject)(Object)original;
+            var source = (GameObject)(Object)original;
             GameObject copy = GameObject.Clone(source, parent);
             copy.name = source.name + "(Clone)";
             copy.AwakeTree();
-            return original is Component ? (T)(Object)copy.GetComponent(original.GetType()) : (T)(Object)copy;
+            return (T)(Object)copy;
         }
 
         public override string ToString() => name;
@@ -96,16 +96,9 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
 
-        /// <summary>The first active object of that name, or the object at that path ("a/b").</summary>
+        /// <summary>The first active object of that name.</summary>
         public static GameObject Find(string name)
         {
-            if (name.Contains('/'))
-            {
-                var parts = name.Split('/', 2);
-                var root = roots.FirstOrDefault(r => r.name == parts[0] && r.activeInHierarchy);
-                var t = root?.transform.Find(parts[1]);
-                return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
-            }
             return AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
@@ -158,7 +151,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class Transform : Component

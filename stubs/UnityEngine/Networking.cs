@@ -16,20 +16,17 @@ namespace UnityEngine.Networking
         readonly HttpRequestMessage request;
         Task task;
 
-        public string url { get; }
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
-        UnityWebRequest(string url, HttpRequestMessage request)
+        UnityWebRequest(HttpRequestMessage request)
         {
-            this.url = url;
             this.request = request;
         }
 
         public static UnityWebRequest Post(string uri, string postData, string contentType) =>
-            new UnityWebRequest(uri, new HttpRequestMessage(HttpMethod.Post, uri) { Content = new StringContent(postData, Encoding.UTF8, contentType) });
+            new UnityWebRequest(new HttpRequestMessage(HttpMethod.Post, uri) { Content = new StringContent(postData, Encoding.UTF8, contentType) });
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -42,10 +39,9 @@ namespace UnityEngine.Networking
             try
             {
                 var response = await client.SendAsync(request).ConfigureAwait(false);
-                responseCode = (long)response.StatusCode;
                 downloadHandler.text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 result = response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
-                if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + responseCode;
+                if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)response.StatusCode;
             }
             catch (Exception e)
             {
