@@ -461,7 +461,7 @@ public class EnvMoveSceneComponent: SceneComponent
     {
        
         isClick = false;
-        equipHint.text = "显示装置";
+        equipHint.text = "隐藏装置";
     }
 
 

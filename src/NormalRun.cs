@@ -425,11 +425,10 @@ public class NormalRun : DltFramework.BaseWindow
         ((InteractableOnPressReceiver)_returnInteractable.InteractableEvents[1].Receiver)
             .OnRelease.AddListener(OnReturnRelease);
 
-        // Both the Interactable receivers above and the pressable button raise press and release
-        // for the Return button. Each release handler re-checks focus or touch before acting.
+        // Both the Interactable receivers above and the pressable button raise press for the
+        // Return button; release is taken from the Interactable alone, so one press returns once.
+        // The release handler re-checks focus or touch before acting.
         _returnPressableButtonHoloLens2.ButtonPressed.AddListener(OnReturnPressed);
-
-        _returnPressableButtonHoloLens2.ButtonReleased.AddListener(OnReturnRelease);
 
         MRTKButtonListener.AddListener(_sureInteractable, _surePressableButtonHoloLens2, OnSureEnter,
             OnSureExit, OnReturnPressed, OnSureRelease);
@@ -1037,6 +1036,48 @@ public class NormalRun : DltFramework.BaseWindow
             ExamIcon12Exit, ExamIconPressed, ExamIcon12Release);
     }
 
+    /// <summary>
+    /// Undoes ExamAddMrLis when the view hides.
+    /// </summary>
+    private void ExamRemoveMrLis()
+    {
+        MRTKButtonListener.RemoveListener(_1GamInteractable, _1GamPressableButtonHoloLens2,
+            ExamIcon1Enter, ExamIcon1Exit, ExamIconPressed, ExamIcon1Release);
+        
+        MRTKButtonListener.RemoveListener(_2GamInteractable, _2GamPressableButtonHoloLens2,
+            ExamIcon2Enter, ExamIcon2Exit, ExamIconPressed, ExamIcon2Release);
+        
+        MRTKButtonListener.RemoveListener(_3GamInteractable, _3GamPressableButtonHoloLens2,
+            ExamIcon3Enter, ExamIcon3Exit, ExamIconPressed, ExamIcon3Release);
+        
+        MRTKButtonListener.RemoveListener(_4GamInteractable, _4GamPressableButtonHoloLens2,
+            ExamIcon4Enter, ExamIcon4Exit, ExamIconPressed, ExamIcon4Release);
+        
+        MRTKButtonListener.RemoveListener(_5GamInteractable, _5GamPressableButtonHoloLens2,
+            ExamIcon5Enter, ExamIcon5Exit, ExamIconPressed, ExamIcon5Release);
+        
+        MRTKButtonListener.RemoveListener(_6GamInteractable, _6GamPressableButtonHoloLens2,
+            ExamIcon6Enter, ExamIcon6Exit, ExamIconPressed, ExamIcon6Release);
+        
+        MRTKButtonListener.RemoveListener(_7GamInteractable, _7GamPressableButtonHoloLens2,
+            ExamIcon7Enter, ExamIcon7Exit, ExamIconPressed, ExamIcon7Release);
+        
+        MRTKButtonListener.RemoveListener(_8GamInteractable, _8GamPressableButtonHoloLens2,
+            ExamIcon8Enter, ExamIcon8Exit, ExamIconPressed, ExamIcon8Release);
+        
+        MRTKButtonListener.RemoveListener(_9GamInteractable, _9GamPressableButtonHoloLens2,
+            ExamIcon9Enter, ExamIcon9Exit, ExamIconPressed, ExamIcon9Release);
+        
+        MRTKButtonListener.RemoveListener(_10GamInteractable, _10GamPressableButtonHoloLens2,
+            ExamIcon10Enter, ExamIcon10Exit, ExamIconPressed, ExamIcon10Release);
+        
+        MRTKButtonListener.RemoveListener(_11GamInteractable, _11GamPressableButtonHoloLens2,
+            ExamIcon11Enter, ExamIcon11Exit, ExamIconPressed, ExamIcon11Release);
+        
+        MRTKButtonListener.RemoveListener(_12GamInteractable, _12GamPressableButtonHoloLens2,
+            ExamIcon12Enter, ExamIcon12Exit, ExamIconPressed, ExamIcon12Release);
+    }
+
     private void ExamIcon1Enter()
     {
         var icon = _1;
@@ -1475,10 +1516,9 @@ public class NormalRun : DltFramework.BaseWindow
     {
         // A wrong pick charges the step the trainee is on, not the icon pressed. That step's value
         // can drop below zero, and GetFinallyScore later skips values that are not positive.
-        string thisStep = GetCurrentStep();
-
         if (isExam)
         {
+            string thisStep = GetCurrentStep();
             if (stepName != thisStep)
             {
                 // There is no floor in exam mode. For example, seven wrong picks turn 5 into -2.
@@ -1530,7 +1570,11 @@ public class NormalRun : DltFramework.BaseWindow
             ListenerFrameComponent.Instance.normalRunSceneComponent.ShowTextContent("考试已结束！", Color.red);
             _dialog.SetActive(false);
             _endProcess.SetActive(true);
-            // The Complete button is wired only when the end panel opens here or in Show_23.
+            // The Complete button is wired only when the end panel opens here or in Show_23, once:
+            // a set wired before is dropped first.
+            MRTKButtonListener.RemoveListener(_completeInteractable, _completePressableButtonHoloLens2,
+                OnCompleteEnter,
+                OnCompleteExit, OnEndPressed, OnCompleteRelease);
             MRTKButtonListener.AddListener(_completeInteractable, _completePressableButtonHoloLens2,
                 OnCompleteEnter,
                 OnCompleteExit, OnEndPressed, OnCompleteRelease);
@@ -1743,6 +1787,48 @@ public class NormalRun : DltFramework.BaseWindow
     }
 
     /// <summary>
+    /// Undoes PracticeAddMrLis when the view hides.
+    /// </summary>
+    private void PracticeRemoveMrLis()
+    {
+        MRTKButtonListener.RemoveListener(_1GamInteractable, _1GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease1);
+        
+        MRTKButtonListener.RemoveListener(_2GamInteractable, _2GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease2);
+        
+        MRTKButtonListener.RemoveListener(_3GamInteractable, _3GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease3);
+        
+        MRTKButtonListener.RemoveListener(_4GamInteractable, _4GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease4);
+        
+        MRTKButtonListener.RemoveListener(_5GamInteractable, _5GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease5);
+        
+        MRTKButtonListener.RemoveListener(_6GamInteractable, _6GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease6);
+        
+        MRTKButtonListener.RemoveListener(_7GamInteractable, _7GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease7);
+        
+        MRTKButtonListener.RemoveListener(_8GamInteractable, _8GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease8);
+        
+        MRTKButtonListener.RemoveListener(_9GamInteractable, _9GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease9);
+        
+        MRTKButtonListener.RemoveListener(_10GamInteractable, _10GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease10);
+        
+        MRTKButtonListener.RemoveListener(_11GamInteractable, _11GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease11);
+        
+        MRTKButtonListener.RemoveListener(_12GamInteractable, _12GamPressableButtonHoloLens2, null, null,
+            PractPressed, PracRelease12);
+    }
+
+    /// <summary>
     /// 步骤和分数集合
     /// </summary>
     private void AddPraScoreData()
@@ -1784,10 +1870,9 @@ public class NormalRun : DltFramework.BaseWindow
     private void GetPraScoreLogic(string stepName, GameObject icon)
     {
 
-        string thisStep = GetPraCurrentStep();
-        
         if (isPratice)
         {
+            string thisStep = GetPraCurrentStep();
             if (stepName != thisStep)
             {
                 // Practice mode floors at zero, so a step scores between 0 and 5. For example,
@@ -2015,6 +2100,15 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExitAddLis()
     {
+        // The panel's listeners from an earlier open are dropped first, so each button runs once.
+        MRTKButtonListener.RemoveListener(_hintExitInteractable, _hintExitPressableButtonHoloLens2,
+            OnHintExitEnter, OnHintExitExit,
+            OnHintExitPressed, OnHintExitRelease);
+
+        MRTKButtonListener.RemoveListener(_hIntCancelInteractable, _hIntCancelPressableButtonHoloLens2,
+            OnHintCaEnter, OnHintCaExit,
+            OnHintCaPressed, OnHintCaRelease);
+
         MRTKButtonListener.AddListener(_hintExitInteractable, _hintExitPressableButtonHoloLens2,
             OnHintExitEnter, OnHintExitExit,
             OnHintExitPressed, OnHintExitRelease);
@@ -2232,6 +2326,17 @@ public class NormalRun : DltFramework.BaseWindow
         _returnPressableButtonHoloLens2.ButtonPressed.RemoveListener(OnReturnPressed);
 
         _returnPressableButtonHoloLens2.ButtonReleased.RemoveListener(OnReturnRelease);
+
+        // The Sure, End and icon listeners that Init added go too, so the next run wires them once.
+        MRTKButtonListener.RemoveListener(_sureInteractable, _surePressableButtonHoloLens2, OnSureEnter,
+            OnSureExit, OnReturnPressed, OnSureRelease);
+
+        MRTKButtonListener.RemoveListener(_endInteractable, _endPressableButtonHoloLens2, OnEndEnter,
+            OnEndExit, OnEndPressed, OnEndRelease);
+
+        PracticeRemoveMrLis();
+
+        ExamRemoveMrLis();
         
         // The scene environment is reset on every hide, not only when the run finishes.
         ListenerFrameComponent.Instance.normalRunSceneComponent.EnvInit();
@@ -2657,7 +2762,10 @@ public class NormalRun : DltFramework.BaseWindow
         DisPlayObj(false, _dialog);
         DisPlayObj(true, _endProcess);
         // Listeners are attached when the end panel opens. UpdateTimer attaches the same set when
-        // time runs out.
+        // time runs out. A set attached before is dropped first, so Complete runs once.
+        MRTKButtonListener.RemoveListener(_completeInteractable, _completePressableButtonHoloLens2,
+            OnCompleteEnter,
+            OnCompleteExit, OnEndPressed, OnCompleteRelease);
         MRTKButtonListener.AddListener(_completeInteractable, _completePressableButtonHoloLens2,
             OnCompleteEnter,
             OnCompleteExit, OnEndPressed, OnCompleteRelease);
@@ -3329,7 +3437,10 @@ public class NormalRun : DltFramework.BaseWindow
         praStepNum = 0;
         _praScore.text = "得分：0";
         currentScore = 0;
+        examCurrentScore = 0;
         finallyScore = 0;
+        // The exam timer of the run being left stops here; the next Sure press starts a new one.
+        CancelInvoke("UpdateTimer");
         
         ShowBtn(false);
 

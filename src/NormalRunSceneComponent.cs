@@ -81,8 +81,8 @@ public class NormalRunSceneComponent : SceneComponent
         HintBg = GetEntity<Transform>("HintBg").gameObject;
 
         // Steps are queued in list order, not by method name: Step6 runs before Step4 and Step5,
-        // and Step7 is never queued. Its task cleanup is therefore not run from here, and a step
-        // added or moved changes which Step method the scenario manager reaches next.
+        // and Step7 is never queued, so Step4 deletes Step6's tasks. A step added or moved changes
+        // which Step method the scenario manager reaches next.
         scenarioManager.stepsList.Add(new StepData(Step1));
         scenarioManager.stepsList.Add(new StepData(Step2));
         scenarioManager.stepsList.Add(new StepData(Step3));
@@ -272,6 +272,13 @@ public class NormalRunSceneComponent : SceneComponent
 
     public IEnumerator Step4()
     {
+        // Step4 follows Step6 in the queue, so Step6's tasks are deleted here.
+        DeleteTask("2.7.0");
+        DeleteTask("2.7.01");
+        DeleteTask("2.7.1");
+        DeleteTask("2.7.2");
+        DeleteTask("2.7.3");
+
         DisplayEntity("init", true, "danjia_a");
         DisplayEntity("init", true, "cs");
 
@@ -349,10 +356,8 @@ public class NormalRunSceneComponent : SceneComponent
 
     public IEnumerator Step5()
     {
-        // "2.5.101" is not deleted here, so if Step5 is reached before 1.1s into Step4, man_grp
-        // can still appear later.
         DeleteTask("2.5.1");
-        DeleteTask("2.5.11");
+        DeleteTask("2.5.101");
         DeleteTask("2.5.2");
         DeleteTask("2.5.3");
         DeleteTask("2.5.4");
@@ -700,6 +705,10 @@ public class NormalRunSceneComponent : SceneComponent
 
     public IEnumerator Step17()
     {
+        DeleteTask("2.17.1");
+        DeleteTask("2.17.2");
+        DeleteTask("2.17.3");
+        DeleteTask("2.17.4");
         ListenerFrameComponent.Instance.normalRun.Show_18();
         yield return null;
     }
@@ -856,6 +865,9 @@ public class NormalRunSceneComponent : SceneComponent
 
     public IEnumerator Step22()
     {
+        DeleteTask("2.22.1");
+        DeleteTask("2.22.2");
+        DeleteTask("2.22.3");
         CloseHint();
         ListenerFrameComponent.Instance.normalRun.Show_23();
 

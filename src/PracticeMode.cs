@@ -38,10 +38,10 @@ public class PracticeMode : BaseWindow
         _offLineInteractable.InteractableEvents[0].Receiver.As<InteractableOnFocusReceiver>().OnFocusOff.AddListener(OnOffLineExit);
         _offLineInteractable.InteractableEvents[1].Receiver.As<InteractableOnPressReceiver>().OnPress.AddListener(OnOffLinePressed);
         _offLineInteractable.InteractableEvents[1].Receiver.As<InteractableOnPressReceiver>().OnRelease.AddListener(OnOffLineRelease);
-        // Press and release are wired both through the Interactable and through the HoloLens 2
-        // button, so one physical press can fire the sound handlers twice.
+        // Press is wired both through the Interactable and through the HoloLens 2 button, so one
+        // physical press can fire the press sound twice. Release comes from the Interactable alone,
+        // so one press starts the run once.
         _offLinePressableButtonHoloLens2.ButtonPressed.AddListener(OnOffLinePressed);
-        _offLinePressableButtonHoloLens2.ButtonReleased.AddListener(OnOffLineRelease);
 
 
         _entityInteractable.InteractableEvents[0].Receiver.As<InteractableOnFocusReceiver>().OnFocusOn.AddListener(OnEntityEnter);
@@ -49,7 +49,6 @@ public class PracticeMode : BaseWindow
         _entityInteractable.InteractableEvents[1].Receiver.As<InteractableOnPressReceiver>().OnPress.AddListener(OnEntityPressed);
         _entityInteractable.InteractableEvents[1].Receiver.As<InteractableOnPressReceiver>().OnRelease.AddListener(OnEntityRelease);
         _entityPressableButtonHoloLens2.ButtonPressed.AddListener(OnEntityPressed);
-        _entityPressableButtonHoloLens2.ButtonReleased.AddListener(OnEntityRelease);
     }
     protected override void InitView()
     {

@@ -27,8 +27,8 @@ public class PracticeModeDeviceAssembly : BaseWindow
         _returnInteractable.InteractableEvents[0].Receiver.As<InteractableOnFocusReceiver>().OnFocusOff.AddListener(OnReturnExit);
         _returnInteractable.InteractableEvents[1].Receiver.As<InteractableOnPressReceiver>().OnPress.AddListener(OnReturnPressed);
         _returnInteractable.InteractableEvents[1].Receiver.As<InteractableOnPressReceiver>().OnRelease.AddListener(OnReturnRelease);
+        // Release comes from the Interactable alone, so one press returns once.
         _returnPressableButtonHoloLens2.ButtonPressed.AddListener(OnReturnPressed);
-        _returnPressableButtonHoloLens2.ButtonReleased.AddListener(OnReturnRelease);
 
 
         // These tooltip offsets apply only while this view is open; OnViewHide puts both back to

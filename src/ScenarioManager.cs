@@ -38,7 +38,8 @@ public class ScenarioManager : MonoBehaviour
 
 	public void NextStep() // 点击UI按钮调用
 	{
-		currentStepIndex++;
+		// The index stops one past the last step, so PreviousStep from there runs the last step.
+		if (currentStepIndex < stepsList.Count) currentStepIndex++;
 		ExecuteCurrentStep();
 	}
 

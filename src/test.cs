@@ -74,13 +74,13 @@ public class test : BaseWindow
 	/// </summary>
 	private void TestEnter()
 	{
-		DisPlayObj(true,_showFrameSelect);
-		DisPlayObj(false,_showFrameUnSelect);
+		DisPlayObj(true,_showFrameSelect2);
+		DisPlayObj(false,_showFrameUnSelect2);
 	}
 	private void TestExit()
 	{
-		DisPlayObj(false,_showFrameSelect);
-		DisPlayObj(true,_showFrameUnSelect);
+		DisPlayObj(false,_showFrameSelect2);
+		DisPlayObj(true,_showFrameUnSelect2);
 	}
 	/// <summary>
 	/// Plays the shared press sound as soon as the button is pressed.
