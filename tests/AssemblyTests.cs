@@ -49,5 +49,8 @@ public class AssemblyTests : SceneTest
         Assert.False(Shown("Canvas/Windows/PracticeModeDeviceAssembly"));
         Near(new Vector3(0, 0.2f, 0), Local(Jz));
         Near(new Vector3(0, 0.1f, 0), Local(Dz));
+
+        Do("press Canvas/Windows/PracticeMode/OffLine", "wait 22");
+        Assert.Equal(2, IntrosPlayed); // NormalRun's Init and the menu each start the intro once
     }
 }

@@ -24,6 +24,15 @@ public class DrillTests : SceneTest
 
     void Pick(int icon) => Do($"press ControlCanvas/IconManager/{icon}/{icon}Gam", "wait 1");
 
+    void PickAllTwentyRight()
+    {
+        foreach (int icon in new[] { 2, 8, 12, 7, 2, 6, 2, 9, 11, 3, 3, 3, 2, 4, 2, 10, 2, 5, 6, 1 })
+        {
+            Pick(icon);
+            Do("wait 39");
+        }
+    }
+
     void ChooseAndStart(string mode) => Do($"press Canvas/Windows/ModelSelect/{mode}", "wait 22", $"press {Run}Step_1/Sure", "wait 12");
 
     string[] Records(int count)
@@ -56,6 +65,9 @@ public class DrillTests : SceneTest
 
         Do($"press {Run}Step_1/Return", "wait 0.5");
         Assert.True(At("Canvas/Windows/ModelSelect").activeSelf);
+
+        Do("press Canvas/Windows/ModelSelect/Offline", "wait 22");
+        Assert.Equal(2, IntrosPlayed);
     }
 
     [Fact]
@@ -83,11 +95,7 @@ public class DrillTests : SceneTest
     public void PracticeDrillEndsWithTheEndPanelAndCompleteResetsTheScene()
     {
         ChooseAndStart("Offline");
-        foreach (int icon in new[] { 2, 8, 12, 7, 2, 6, 2, 9, 11, 3, 3, 3, 2, 4, 2, 10, 2, 5, 6, 1 })
-        {
-            Pick(icon);
-            Do("wait 39");
-        }
+        PickAllTwentyRight();
         Assert.True(At(Run + "EndProcess").activeSelf);
         Assert.Equal("得分：100", Text(Run + "EndProcess/endText"));
         Assert.Equal("119", Text(Run + "Dialog/Phone/PhoneImg/PhoneNum"));
@@ -111,6 +119,36 @@ public class DrillTests : SceneTest
         string[] records = Records(2);
         Assert.Contains("\"score\":\"5.00\"", records[0]);
         Assert.Contains("\"score\":\"4.00\"", records[1]);
+    }
+
+    static int Seconds(string timer) => int.Parse(timer.Substring(3, 2)) * 60 + int.Parse(timer.Substring(6, 2));
+
+    [Fact]
+    public void ASecondExamRunHasOneTimerAFreshScoreAndOneChargePerWrongPick()
+    {
+        ChooseAndStart("InKind");
+        Pick(2);
+        Do($"press {Run}Background/End", "wait 0.5", $"press {Run}ExitProcess/Bg/HintExit", "wait 0.5");
+
+        ChooseAndStart("InKind");
+        int before = Seconds(Text(Run + "Background/Time"));
+        Do("wait 10");
+        Assert.Equal(10, before - Seconds(Text(Run + "Background/Time")));
+
+        Pick(5);
+        Pick(2);
+        string[] records = Records(2);
+        Assert.Contains("\"score\":\"5.00\"", records[0]);
+        Assert.Contains("\"score\":\"4.00\"", records[1]);
+    }
+
+    [Fact]
+    public void ExamCompletedReportsTheFinalScore()
+    {
+        ChooseAndStart("InKind");
+        PickAllTwentyRight();
+        Assert.True(At(Run + "EndProcess").activeSelf);
+        Assert.Contains(Records(21), r => r.Contains("\\u6210\\u7EE9\\u63D0\\u4EA4") && r.Contains("\"score\":\"5.00\""));
     }
 
     [Fact]

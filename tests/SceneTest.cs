@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ public abstract class SceneTest : IDisposable
 {
     protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "drill-test-" + Guid.NewGuid());
     protected Host host;
+    readonly List<string> log = new List<string>();
 
     protected SceneTest() => Build();
 
@@ -18,11 +20,13 @@ public abstract class SceneTest : IDisposable
 
     public virtual void Dispose()
     {
+        Debug.Sink = Console.WriteLine;
         if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
     }
 
     protected void Build()
     {
+        Debug.Sink = log.Add;
         DrillScene.Build(dataDir, PlatformUrl);
         host = new Host();
     }
@@ -31,6 +35,9 @@ public abstract class SceneTest : IDisposable
     {
         foreach (string line in lines) host.Execute(line);
     }
+
+    /// <summary>How many times the intro narration has played to its end.</summary>
+    protected int IntrosPlayed => log.Count(l => l == "[warning] Audio playback finished!");
 
     protected static GameObject At(string path)
     {
