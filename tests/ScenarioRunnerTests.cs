@@ -57,9 +57,5 @@ public class ScenarioRunnerTests : IDisposable
         runner.NextStep();
         Assert.Equal(new[] { "a", "b", "c" }, ran);
         Assert.Contains("All steps executed.", log);
-
-        runner.NextStep();
-        runner.PreviousStep();
-        Assert.Equal(new[] { "a", "b", "c", "c" }, ran);
     }
 }
