@@ -485,14 +485,14 @@ public class NormalRun : DltFramework.BaseWindow
     {
         // Dialog sits three levels below the canvas that carries the Follow component. Changing
         // that hierarchy breaks this method and CanvasUseFollw.
-        return _dialog.transform.parent.parent.parent.transform;
+        return _dialog.transform.parent.parent.parent;
     }
 
     // 令跟随脚本失效
     [AddListenerEvent]
     public void CanvasUseFollw(bool ena)
     {
-        _dialog.transform.parent.parent.parent.transform.GetComponent<Follow>().enabled = ena;
+        _dialog.transform.parent.parent.parent.GetComponent<Follow>().enabled = ena;
     }
     
     // 获取所需操作对象
@@ -1080,20 +1080,18 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon1Enter()
     {
-        var icon = _1;
         // Hover shows the Select image and hides the NoSelect image. This relies on the same child
         // order.
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _1.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _1.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon1Exit()
     {
-        var icon = _1;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _1.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _1.transform.GetChild(0).gameObject);
     }
     
     private void ExamIconPressed()
@@ -1120,18 +1118,16 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon2Enter()
     {
-        var icon = _2;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _2.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _2.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon2Exit()
     {
-        var icon = _2;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _2.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _2.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon2Release()
@@ -1177,18 +1173,16 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon3Enter()
     {
-        var icon = _3;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _3.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _3.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon3Exit()
     {
-        var icon = _3;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _3.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _3.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon3Release()
@@ -1222,18 +1216,16 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon4Enter()
     {
-        var icon = _4;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _4.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _4.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon4Exit()
     {
-        var icon = _4;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _4.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _4.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon4Release()
@@ -1253,18 +1245,16 @@ public class NormalRun : DltFramework.BaseWindow
     
     private void ExamIcon5Enter()
     {
-        var icon = _5;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _5.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _5.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon5Exit()
     {
-        var icon = _5;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _5.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _5.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon5Release()
@@ -1283,18 +1273,16 @@ public class NormalRun : DltFramework.BaseWindow
     
     private void ExamIcon6Enter()
     {
-        var icon = _6;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _6.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _6.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon6Exit()
     {
-        var icon = _6;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _6.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _6.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon6Release()
@@ -1326,18 +1314,16 @@ public class NormalRun : DltFramework.BaseWindow
     
     private void ExamIcon7Enter()
     {
-        var icon = _7;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _7.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _7.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon7Exit()
     {
-        var icon = _7;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _7.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _7.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon7Release()
@@ -1357,18 +1343,16 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon8Enter()
     {
-        var icon = _8;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _8.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _8.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon8Exit()
     {
-        var icon = _8;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _8.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _8.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon8Release()
@@ -1388,18 +1372,16 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon9Enter()
     {
-        var icon = _9;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _9.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _9.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon9Exit()
     {
-        var icon = _9;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _9.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _9.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon9Release()
@@ -1419,18 +1401,16 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon10Enter()
     {
-        var icon = _10;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _10.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _10.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon10Exit()
     {
-        var icon = _10;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _10.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _10.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon10Release()
@@ -1450,18 +1430,16 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon11Enter()
     {
-        var icon = _11;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _11.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _11.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon11Exit()
     {
-        var icon = _11;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _11.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _11.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon11Release()
@@ -1481,18 +1459,16 @@ public class NormalRun : DltFramework.BaseWindow
 
     private void ExamIcon12Enter()
     {
-        var icon = _12;
-        DisPlayObj(true, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(true, _12.transform.GetChild(2).gameObject);
         
-        DisPlayObj(false, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(false, _12.transform.GetChild(0).gameObject);
     }
     
     private void ExamIcon12Exit()
     {
-        var icon = _12;
-        DisPlayObj(false, icon.transform.GetChild(2).gameObject);
+        DisPlayObj(false, _12.transform.GetChild(2).gameObject);
 
-        DisPlayObj(true, icon.transform.GetChild(0).gameObject);
+        DisPlayObj(true, _12.transform.GetChild(0).gameObject);
     }
 
     private async void ExamIcon12Release()
@@ -2780,13 +2756,13 @@ public class NormalRun : DltFramework.BaseWindow
         // The collider is switched too, so the icon cannot be pressed while its images are hidden.
         _icon.GetComponent<BoxCollider>().enabled = isEna;
         
-        _iconSelect.GetComponent<Image>().enabled = isEna;
+        _iconSelect.enabled = isEna;
         
-        _iconNoSelect.GetComponent<Image>().enabled = isEna;
+        _iconNoSelect.enabled = isEna;
         
-        _iconGreen.GetComponent<Image>().enabled = isEna;
+        _iconGreen.enabled = isEna;
         
-        _iconSelect1.GetComponent<Image>().enabled = isEna;
+        _iconSelect1.enabled = isEna;
     }
 
     private string setIconPath(string imgpath)
@@ -3384,9 +3360,9 @@ public class NormalRun : DltFramework.BaseWindow
     {
         // Both the Image enable flag and the GameObject state are set, so the buttons come back
         // whichever of the two was changed elsewhere.
-        _sureNoSelect.GetComponent<Image>().enabled = isEna;
+        _sureNoSelect.enabled = isEna;
         
-        _returnNoSelect.GetComponent<Image>().enabled = isEna;
+        _returnNoSelect.enabled = isEna;
 
         DisPlayObj(isEna, _sureNoSelect);
         

@@ -46,7 +46,7 @@ public class NormalRunSceneComponent : SceneComponent
             // Otherwise the index can go out of range or restore the wrong transform.
             entityInScene.transform.localPosition = DeviceSplitDefaultPositionList[i];
             entityInScene.transform.localEulerAngles = DeviceSplitDefaultRotationList[i];
-            entityInScene.gameObject.SetActive(envEntity.entitySec);
+            entityInScene.SetActive(envEntity.entitySec);
         }
 
         EntityReleaseProcess("init");
