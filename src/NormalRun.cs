@@ -1692,10 +1692,10 @@ public class NormalRun : DltFramework.BaseWindow
         DisPlayObj(false, _time);
     }
 
-    private void JudjeIcon(GameObject iconIndex)
+    private void HighlightIcon(GameObject icon)
     {
         // The handle is stored after the coroutine has already stopped the previous blinker.
-        praHotCoroutine = StartCoroutine(SetPracticeHighLightTask(iconIndex, true));
+        praHotCoroutine = StartCoroutine(SetPracticeHighLightTask(icon, true));
     }
     
     /// <summary>
@@ -2439,7 +2439,7 @@ public class NormalRun : DltFramework.BaseWindow
     [AddListenerEvent]
     public void Show_3()
     {
-        JudjeIcon(_2);
+        HighlightIcon(_2);
     }
 
     [AddListenerEvent]
@@ -2464,13 +2464,13 @@ public class NormalRun : DltFramework.BaseWindow
     [AddListenerEvent]
     public void Show_5()
     {
-        JudjeIcon(_12);
+        HighlightIcon(_12);
     }
     
     [AddListenerEvent]
     public void Show_6()
     {
-        JudjeIcon(_2);
+        HighlightIcon(_2);
     }
 
     [AddListenerEvent]
@@ -2494,7 +2494,7 @@ public class NormalRun : DltFramework.BaseWindow
     public void Show_7()
     {
         ListenerFrameComponent.Instance.normalRunSceneComponent.CloseHint();
-        JudjeIcon(_7);
+        HighlightIcon(_7);
     }
 
     [AddListenerEvent]
@@ -2514,7 +2514,7 @@ public class NormalRun : DltFramework.BaseWindow
     [AddListenerEvent]
     public void Show_8()
     {
-        JudjeIcon(_6);
+        HighlightIcon(_6);
     }
     
     [AddListenerEvent]
@@ -2532,7 +2532,7 @@ public class NormalRun : DltFramework.BaseWindow
     [AddListenerEvent]
     public void Show_9()
     {
-        JudjeIcon(_2);
+        HighlightIcon(_2);
     }
 
     [AddListenerEvent]
@@ -2557,13 +2557,13 @@ public class NormalRun : DltFramework.BaseWindow
     [AddListenerEvent]
     public void Show_12()
     {
-        JudjeIcon(_11);
+        HighlightIcon(_11);
     }
 
     [AddListenerEvent]
     public void Show_13()
     {
-        JudjeIcon(_3);
+        HighlightIcon(_3);
     }
     
     [AddListenerEvent]
@@ -2671,7 +2671,7 @@ public class NormalRun : DltFramework.BaseWindow
     [AddListenerEvent]
     public void Show_17()
     {
-        JudjeIcon(_2);
+        HighlightIcon(_2);
     }
     
     [AddListenerEvent]
@@ -2691,7 +2691,7 @@ public class NormalRun : DltFramework.BaseWindow
     [AddListenerEvent]
     public void Show_19()
     {
-        JudjeIcon(_2);
+        HighlightIcon(_2);
     }
 
     [AddListenerEvent]
@@ -2722,13 +2722,13 @@ public class NormalRun : DltFramework.BaseWindow
     [AddListenerEvent]
     public void Show_21()
     {
-        JudjeIcon(_6);
+        HighlightIcon(_6);
     }
     
     [AddListenerEvent]
     public void Show_22()
     {
-        JudjeIcon(_1);
+        HighlightIcon(_1);
     }
 
     [AddListenerEvent]
@@ -2765,7 +2765,7 @@ public class NormalRun : DltFramework.BaseWindow
         _iconSelect1.enabled = isEna;
     }
 
-    private string setIconPath(string imgpath)
+    private string GetIconPath(string imgpath)
     {
         // Icon sprites load through Resources, so they must sit under a Resources folder at this
         // relative path.
@@ -2776,22 +2776,22 @@ public class NormalRun : DltFramework.BaseWindow
         string greenPath, string se1path)
     {
         _iconSelect.sprite = Resources.Load<Sprite>(
-            setIconPath(sePath));
+            GetIconPath(sePath));
 
         _iconNoSelect.sprite = Resources.Load<Sprite>(
-            setIconPath(noSePath));
+            GetIconPath(noSePath));
         
         _iconGreen.sprite = Resources.Load<Sprite>(
-            setIconPath(greenPath));
+            GetIconPath(greenPath));
         
         _iconSelect1.sprite = Resources.Load<Sprite>(
-            setIconPath(se1path));
+            GetIconPath(se1path));
 
         // Re-enables the collider that IconEnable(false) turned off.
         _icon.GetComponent<BoxCollider>().enabled = true;
     }
 
-    private IEnumerator PlayDialogue(int index, int endIndex, bool isChange, GameObject ssIcon)
+    private IEnumerator PlayDialogue(int index, int endIndex, bool isChange, GameObject blinkIcon)
     {
         var audioSource = _dialog.GetComponent<AudioSource>(); // 获取AudioSource组件
         if (audioSource == null)
@@ -2816,15 +2816,15 @@ public class NormalRun : DltFramework.BaseWindow
         
         // Dialogue indices double as audList indices and as ShowDialog cases, so the clip at index
         // n must match line n.
-        var old = index + 1;
+        var nextIndex = index + 1;
         // Hides the first two bubbles just before line 5 appears.
-        if (old == 5)
+        if (nextIndex == 5)
         {
             _dialog.transform.GetChild(0).GetChild(1).GetChild(0).GetChild(0).gameObject.SetActive(false);
             _dialog.transform.GetChild(0).GetChild(1).GetChild(0).GetChild(1).gameObject.SetActive(false);
         }
         // Clears all bubbles just before line 10.
-        if (old == 10)
+        if (nextIndex == 10)
         {
             for (int j = 0; j < _dialog.transform.GetChild(0).GetChild(1).GetChild(0).childCount; j++)
             {
@@ -2832,14 +2832,14 @@ public class NormalRun : DltFramework.BaseWindow
                 oldc.gameObject.SetActive(false);
             }
         }
-        if (old > endIndex)
+        if (nextIndex > endIndex)
         {
             if (isChange)
             {
                 // Only after the last line of the range is input re-enabled and the expected icon
                 // starts blinking. Presses made during the dialogue are ignored.
                 ChangeAllBoolState();
-                praHotCoroutine = StartCoroutine(SetPracticeHighLightTask(ssIcon, true));
+                praHotCoroutine = StartCoroutine(SetPracticeHighLightTask(blinkIcon, true));
                 // isLeave is set only by Show_61. It is consumed once so that step's 3D effect
                 // starts after its dialogue and not after later ones.
                 if (isLeave)
@@ -2849,11 +2849,11 @@ public class NormalRun : DltFramework.BaseWindow
                 }
             }
         }
-        if (old <= endIndex)
+        if (nextIndex <= endIndex)
         {
             // The recursion is yielded, so lines play strictly one after another, each followed by
             // a 1 s pause.
-            yield return StartCoroutine(PlayDialogue(old, endIndex, isChange, ssIcon));
+            yield return StartCoroutine(PlayDialogue(nextIndex, endIndex, isChange, blinkIcon));
         }
         
     }
@@ -2892,8 +2892,8 @@ public class NormalRun : DltFramework.BaseWindow
         
         // Same line-by-line recursion as PlayDialogue. The 3D effect fires only after the last
         // line, chosen by step, and other step values do nothing.
-        var old = index + 1;
-        if (old > endIndex)
+        var nextIndex = index + 1;
+        if (nextIndex > endIndex)
         {
             if (is3d)
             {
@@ -2911,9 +2911,9 @@ public class NormalRun : DltFramework.BaseWindow
                 }
             }
         }
-        if (old <= endIndex)
+        if (nextIndex <= endIndex)
         {
-            yield return StartCoroutine(PlayDialogueTo3d(old, endIndex, is3d, sePath,noSePath, step));
+            yield return StartCoroutine(PlayDialogueTo3d(nextIndex, endIndex, is3d, sePath,noSePath, step));
         }
         
     }
@@ -3190,15 +3190,15 @@ public class NormalRun : DltFramework.BaseWindow
         Debug.LogWarning("Audio playback finished!");
         yield return new WaitForSeconds(1);
         
-        var old = index + 1;
+        var nextIndex = index + 1;
         if (isToPhone)
         {
-            if (old > endIndex)
+            if (nextIndex > endIndex)
             {
-                // old is one past the last index. Range 14 to 15 gives 16 and shows 120. Range 16
-                // to 17 gives 18 and shows 119. Range 18 to 19 gives 20, which matches no case, so
-                // the number is left as it was.
-                UpdatePhone(old);
+                // nextIndex is one past the last index. Range 14 to 15 gives 16 and shows 120.
+                // Range 16 to 17 gives 18 and shows 119. Range 18 to 19 gives 20, which matches no
+                // case, so the number is left as it was.
+                UpdatePhone(nextIndex);
                 ChangeAllBoolState();
                 // The phone icon becomes the expected pick when a call ends by going back to the
                 // phone.
@@ -3207,20 +3207,20 @@ public class NormalRun : DltFramework.BaseWindow
         }
         if (isToDia)
         {
-            if (old > endIndex)
+            if (nextIndex > endIndex)
             {
-                UpdatePhone(old);
+                UpdatePhone(nextIndex);
                 ChangeAllBoolState();
                 // The radio icon is the expected pick when the call chain ends by returning to the
                 // dialogue.
                 praHotCoroutine = StartCoroutine(SetPracticeHighLightTask(_2, true));
             }
         }
-        if (old <= endIndex)
+        if (nextIndex <= endIndex)
         {
             // This recursion is not yielded, so the outer coroutine finishes at once while the
             // next line runs on its own.
-            StartCoroutine(PlayAudioWithText(old, endIndex, isToPhone, path, isToDia));
+            StartCoroutine(PlayAudioWithText(nextIndex, endIndex, isToPhone, path, isToDia));
         }
     }
 
