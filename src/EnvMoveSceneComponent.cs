@@ -16,7 +16,7 @@ public class EnvMoveSceneComponent: SceneComponent
     public EnvMoveData envMoveData = new EnvMoveData();
     private EnvMoveData offlineEnvMoveData = new EnvMoveData();
     private EnvMoveData inKindEnvMoveData = new EnvMoveData();
-    private Vector3 scaneQrCodePos;
+    private Vector3 scanQrCodePos;
     private bool moveXAddPressed;
     private bool moveYAddPressed;
     private bool moveZAddPressed;
@@ -273,7 +273,7 @@ public class EnvMoveSceneComponent: SceneComponent
     [AddListenerEvent]
     public void SetScanQrCodePos(Vector3 pos)
     {
-        scaneQrCodePos = pos;
+        scanQrCodePos = pos;
         ChangeEnvPos(true);
     }
 
@@ -400,10 +400,10 @@ public class EnvMoveSceneComponent: SceneComponent
     /// </summary>
     private void DistanceLogic()
     {
-        Transform styTransform = GetEntity<Transform>("Env");
+        Transform envTransform = GetEntity<Transform>("Env");
         Transform canvas = ListenerFrameComponent.Instance.normalRun.GetCanvas();
 
-        JudgeDistance(styTransform, canvas);
+        JudgeDistance(envTransform, canvas);
     }
 
     /// <summary>
@@ -415,7 +415,7 @@ public class EnvMoveSceneComponent: SceneComponent
         distance = canvas.position.y - env.position.y;
     }
 
-    private void JudgeDistance1(Transform env,Transform canvas)
+    private void JudgeIconDistance(Transform env,Transform canvas)
     {
         ///应对图标人操控需求
         Icondistance = canvas.position.y - env.position.y;
@@ -423,9 +423,9 @@ public class EnvMoveSceneComponent: SceneComponent
     
     private void DistanceForIconMan()
     {
-        Transform styTransform = GetEntity<Transform>("Env");
+        Transform envTransform = GetEntity<Transform>("Env");
         Transform canvas = GetEntity<Transform>("ControlCanvas");
-        JudgeDistance1(styTransform, canvas);
+        JudgeIconDistance(envTransform, canvas);
     }
     
     private bool isClick;
@@ -947,7 +947,7 @@ public class EnvMoveSceneComponent: SceneComponent
         if (isOffset)
         {
             env.position = new Vector3(envMoveData.posx / 10000, envMoveData.posy / 10000, envMoveData.posz / 10000)
-                           + scaneQrCodePos;
+                           + scanQrCodePos;
         }
         else
         {
