@@ -183,8 +183,8 @@ public class PracticeModeDeviceAssemblySceneComponent : SceneComponent
     {
         foreach (var assemblyEntity in deviceEntityNameList)
         {
-            GameObject gameObject = GetEntity<EntityItem>(assemblyEntity.deviceEntityName).gameObject;
-            if (gameObject == null)
+            GameObject device = GetEntity<EntityItem>(assemblyEntity.deviceEntityName).gameObject;
+            if (device == null)
             {
                 Debug.LogError("未找到设备实体：" + assemblyEntity.deviceEntityName);
                 continue;
@@ -205,7 +205,7 @@ public class PracticeModeDeviceAssemblySceneComponent : SceneComponent
 
             DisplayEntity(false, assemblyEntity.deviceToolTipEntityName);
 
-            gameObject.transform.localPosition = assemblyEntity.scatterPosition;
+            device.transform.localPosition = assemblyEntity.scatterPosition;
         }
 
         Debug.Log("分散完毕");
