@@ -207,7 +207,7 @@ public class NormalRunSceneComponent : SceneComponent
         AddTask("2.1.3", 8.4f, 1, null, null, delegate
         {
             GetEntity<Animation>("char_yd_wczg").Play("idle");
-            GetEntity<Transform>("char_yd_wczg").DOLocalRotate(new Vector3(0, 0, 0), 0.000000003f,
+            GetEntity<Transform>("char_yd_wczg").DOLocalRotate(Vector3.zero, 0.000000003f,
                 RotateMode.Fast);
         });
         

@@ -196,7 +196,7 @@ public class PracticeModeDeviceAssemblySceneComponent : SceneComponent
             // The part is first moved to (1,1,1) and then to its scatter position at the end of
             // the loop, so the final place is always scatterPosition.
             GetEntity<EntityItem>(assemblyEntity.deviceEntityName).transform.localPosition =
-                new Vector3(1, 1, 1);
+                Vector3.one;
             DisplayEntity(false, assemblyEntity.targetEntity);
             for (int i = 0; i < assemblyEntity.highEntityNameList.Count; i++)
             {
